@@ -60,15 +60,19 @@ namespace UnityEngine
             Host.Wake(this);
         }
 
-        public T AddComponent<T>() where T : Component, new()
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+
+        public Component AddComponent(Type type)
         {
-            var component = new T { gameObject = this };
+            var component = (Component)Activator.CreateInstance(type);
+            component.gameObject = this;
             components.Add(component);
             Host.Wake(this);
             return component;
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
 
         public T GetComponentInChildren<T>()
         {
