@@ -415,9 +415,7 @@ public class GameManager : MonoBehaviour
 
         score = SIS.DBManager.GetFunds("Coin");
         score += ingameScore;
-        // Uses += on exp, unlike DelayedWin which uses =. If exp already holds a value, that value
-        // is paid again here.
-        exp += ingameScore;
+        exp = ingameScore;
         SIS.DBManager.SetFunds("Coin", score);
         PlayerPrefs.SetInt("XP", PlayerPrefs.GetInt("XP", 0) + exp);
 

@@ -77,9 +77,7 @@ public class MenuController : MonoBehaviour
             EnableMusicButton();
         }
 
-        // The menu saves "ControlMode", but GameManager reads "Control". This page never writes
-        // the key GameManager uses.
-        if(PlayerPrefs.GetInt("ControlMode") == 1)
+        if(PlayerPrefs.GetInt("Control") == 2)
         {
             SetTiltControl();
         }
@@ -315,14 +313,14 @@ public class MenuController : MonoBehaviour
     /// </summary>
     public void SetTiltControl()
     {
-        PlayerPrefs.SetInt("ControlMode", 1);
+        PlayerPrefs.SetInt("Control", 2);
         settingsPanel.simpleControl.isOn = false;
     }
 
     public void SetSimpleButtonControl()
     {
 
-        PlayerPrefs.SetInt("ControlMode", 0);
+        PlayerPrefs.SetInt("Control", 1);
         settingsPanel.tiltControl.isOn = false;
     }
 }

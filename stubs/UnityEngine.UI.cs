@@ -20,6 +20,6 @@ namespace UnityEngine.UI
 
     public class Toggle : MonoBehaviour
     {
-        public bool isOn;
+        public bool isOn = true;
     }
 }

@@ -178,12 +178,12 @@ public class MenuSettingsTests : SceneTest
     [Fact]
     public void MenuControllerRestoresItsSavedSettingsOnOpening()
     {
-        Prefs(("QualitySettings", 3), ("AudioActive", 1), ("MusicActive", 1), ("ControlMode", 1));
+        Prefs(("QualitySettings", 3), ("AudioActive", 1), ("MusicActive", 1), ("Control", 2));
         OpenMenu();
         MenuController.SettingsPanel settings = Find<MenuController>().settingsPanel;
         Assert.Equal((3f, 3), (settings.qualitySlider.value, QualitySettings.GetQualityLevel()));
         Assert.Equal((false, 0f, true), (settings.soundOn.isOn, AudioListener.volume, Camera.main.GetComponent<AudioSource>().mute));
-        Assert.False(settings.simpleControl.isOn);
+        Assert.Equal((true, false), (settings.tiltControl.isOn, settings.simpleControl.isOn));
     }
 
     [Fact]
@@ -195,10 +195,10 @@ public class MenuSettingsTests : SceneTest
         Assert.Equal((1f, 1, 1), (settings.qualitySlider.value, Pref("QualitySettings"), QualitySettings.GetQualityLevel()));
         Run("set MenuController.settingsPanel.soundOn.isOn false", "MenuController.EnableSoundButton",
             "set MenuController.settingsPanel.musicOn.isOn false", "MenuController.EnableMusicButton", "MenuController.SetTiltControl");
-        Assert.Equal((1, 1, 1), (Pref("AudioActive"), Pref("MusicActive"), Pref("ControlMode")));
+        Assert.Equal((1, 1, 2), (Pref("AudioActive"), Pref("MusicActive"), Pref("Control")));
         Assert.Equal((0f, true, false), (AudioListener.volume, Camera.main.GetComponent<AudioSource>().mute, settings.simpleControl.isOn));
         Run("MenuController.SetSimpleButtonControl");
-        Assert.Equal((0, false), (Pref("ControlMode"), settings.tiltControl.isOn));
+        Assert.Equal((1, false), (Pref("Control"), settings.tiltControl.isOn));
     }
 
     [Fact]
