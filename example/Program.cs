@@ -105,7 +105,7 @@ public static class Commands
     {
         string[] parts = path.Split('.');
         Type type = TypeNamed(parts[0]);
-        owner = type.IsAbstract || type.GetField(parts[1], Members)?.IsStatic == true ? null : Find(type);
+        owner = type.IsAbstract && type.IsSealed || type.GetField(parts[1], Members)?.IsStatic == true ? null : Find(type);
         FieldInfo field = null;
         foreach (string name in parts.Skip(1))
         {
