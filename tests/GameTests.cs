@@ -15,8 +15,6 @@ public abstract class RoundTest : SceneTest
     }
 
     protected static GameObject Car(string name) => GameObject.Find(name == "player" ? "AssaultBuggyPlayer" : "AICar" + name);
-
-    protected static int Active(GameObject[] all) => System.Array.IndexOf(all, Assert.Single(all, o => o.activeSelf));
 }
 
 public class RoundSetUpTests : RoundTest

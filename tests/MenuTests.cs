@@ -134,19 +134,18 @@ public class MenuPanelTests : SceneTest
     {
         MenuManager menu = OpenMenu();
         Run("MenuManager.ChangePanel 1");
-        int Showing(GameObject[] all) => Array.IndexOf(all, Assert.Single(all, o => o.activeSelf));
         foreach (var (list, name) in new[] { (menu.modes, "Mode"), (menu.weather, "Weather") })
         {
-            int start = Showing(list);
+            int start = Active(list);
             for (int step = 1; step <= 3; step++)
             {
                 Run("MenuManager.Next" + name);
-                Assert.Equal((start + step) % 3, Showing(list));
+                Assert.Equal((start + step) % 3, Active(list));
             }
             for (int step = 1; step <= 3; step++)
             {
                 Run("MenuManager.Prev" + name);
-                Assert.Equal((start + 3 - step) % 3, Showing(list));
+                Assert.Equal((start + 3 - step) % 3, Active(list));
             }
         }
     }

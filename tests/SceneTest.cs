@@ -40,6 +40,9 @@ public abstract class SceneTest
             PlayerPrefs.SetInt(key, value);
     }
 
+    // The index of the one shown object of a choice.
+    protected static int Active(GameObject[] all) => System.Array.IndexOf(all, Xunit.Assert.Single(all, o => o.activeSelf));
+
     protected static int Pref(string key) => PlayerPrefs.GetInt(key, -1);
 
     protected static MenuManager OpenMenu()
