@@ -49,13 +49,13 @@ public class MenuController : MonoBehaviour
 
     private void Awake()
     {
-        QualitySetting(PlayerPrefs.GetInt("QualitySettings"));
+        QualitySetting(PlayerPrefs.GetInt("Quality", 1));
 
         unlockedcars = PlayerPrefs.GetInt("UnlockedCar");
 
-        // Here 1 means off. The toggle is set first, and then EnableSoundButton saves the pref and
+        // Here 0 means off. The toggle is set first, and then EnableSoundButton saves the pref and
         // applies the volume from it.
-        if (PlayerPrefs.GetInt("AudioActive") == 1)
+        if (PlayerPrefs.GetInt("Sound", 1) == 0)
         {
             settingsPanel.soundOn.isOn = false;
             EnableSoundButton();
@@ -66,7 +66,7 @@ public class MenuController : MonoBehaviour
             EnableSoundButton();
         }
 
-        if (PlayerPrefs.GetInt("MusicActive") == 1)
+        if (PlayerPrefs.GetInt("Music", 1) == 0)
         {
             settingsPanel.musicOn.isOn = false;
             EnableMusicButton();
@@ -230,7 +230,7 @@ public class MenuController : MonoBehaviour
 
     public void SetQuality()
     {
-        // A slider value of 0 is raised to 1, so quality level 0 can never be chosen from here.
+        // A slider value of 0 is raised to 1, the lowest choice (quality level 0).
         if(settingsPanel.qualitySlider.value == 0)
         {
             settingsPanel.qualitySlider.value = 1;
@@ -261,26 +261,26 @@ public class MenuController : MonoBehaviour
     public void QualitySetting(int quality)
     {
         settingsPanel.qualitySlider.value = quality;
-        PlayerPrefs.SetInt("QualitySettings", quality);
+        PlayerPrefs.SetInt("Quality", quality);
         // The second argument true applies expensive changes such as anti-aliasing as well.
-        QualitySettings.SetQualityLevel(quality, true);
+        QualitySettings.SetQualityLevel(quality - 1, true);
     }
 
     /// <summary>
-    /// The pref is stored inverted: 0 means sound on and 1 means off.
+    /// The pref "Sound" is 1 when sound is on and 0 when off, as MenuManager keeps it.
     /// </summary>
     public void EnableSoundButton()
     {
         if (settingsPanel.soundOn.isOn)
         {
             AudioListener.volume = 1;
-            PlayerPrefs.SetInt("AudioActive", 0);
+            PlayerPrefs.SetInt("Sound", 1);
         }
 
         else if (!settingsPanel.soundOn.isOn)
         {
             AudioListener.volume = 0;
-            PlayerPrefs.SetInt("AudioActive", 1);
+            PlayerPrefs.SetInt("Sound", 0);
         }
     }
 
@@ -293,7 +293,7 @@ public class MenuController : MonoBehaviour
             if (Camera.main.GetComponent<AudioSource>() != null)
             {
                 Camera.main.GetComponent<AudioSource>().mute = false;
-                PlayerPrefs.SetInt("MusicActive", 0);
+                PlayerPrefs.SetInt("Music", 1);
             }
         }
 
@@ -302,7 +302,7 @@ public class MenuController : MonoBehaviour
             if (Camera.main.GetComponent<AudioSource>() != null)
             {
                 Camera.main.GetComponent<AudioSource>().mute = true;
-                PlayerPrefs.SetInt("MusicActive", 1);
+                PlayerPrefs.SetInt("Music", 0);
             }
         }
 

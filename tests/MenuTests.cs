@@ -177,10 +177,10 @@ public class MenuSettingsTests : SceneTest
     [Fact]
     public void MenuControllerRestoresItsSavedSettingsOnOpening()
     {
-        Prefs(("QualitySettings", 3), ("AudioActive", 1), ("MusicActive", 1), ("Control", 2));
+        Prefs(("Quality", 3), ("Sound", 0), ("Music", 0), ("Control", 2));
         OpenMenu();
         MenuController.SettingsPanel settings = Find<MenuController>().settingsPanel;
-        Assert.Equal((3f, 3), (settings.qualitySlider.value, QualitySettings.GetQualityLevel()));
+        Assert.Equal((3f, 2), (settings.qualitySlider.value, QualitySettings.GetQualityLevel()));
         Assert.Equal((false, 0f, true), (settings.soundOn.isOn, AudioListener.volume, Camera.main.GetComponent<AudioSource>().mute));
         Assert.Equal((true, false), (settings.tiltControl.isOn, settings.simpleControl.isOn));
     }
@@ -191,13 +191,26 @@ public class MenuSettingsTests : SceneTest
         OpenMenu();
         MenuController.SettingsPanel settings = Find<MenuController>().settingsPanel;
         Run("set MenuController.settingsPanel.qualitySlider.value 0", "MenuController.SetQuality");
-        Assert.Equal((1f, 1, 1), (settings.qualitySlider.value, Pref("QualitySettings"), QualitySettings.GetQualityLevel()));
+        Assert.Equal((1f, 1, 0), (settings.qualitySlider.value, Pref("Quality"), QualitySettings.GetQualityLevel()));
         Run("set MenuController.settingsPanel.soundOn.isOn false", "MenuController.EnableSoundButton",
             "set MenuController.settingsPanel.musicOn.isOn false", "MenuController.EnableMusicButton", "MenuController.SetTiltControl");
-        Assert.Equal((1, 1, 2), (Pref("AudioActive"), Pref("MusicActive"), Pref("Control")));
+        Assert.Equal((0, 0, 2), (Pref("Sound"), Pref("Music"), Pref("Control")));
         Assert.Equal((0f, true, false), (AudioListener.volume, Camera.main.GetComponent<AudioSource>().mute, settings.simpleControl.isOn));
         Run("MenuController.SetSimpleButtonControl");
         Assert.Equal((1, false), (Pref("Control"), settings.tiltControl.isOn));
+    }
+
+    [Fact]
+    public void BothMenusSettingsHoldThroughARound()
+    {
+        OpenMenu();
+        Run("set MenuManager.music.isOn false", "MenuManager.MusicButton", "set MenuManager.sound.isOn false", "MenuManager.SoundButton",
+            "MenuManager.NextGraph", "MenuManager.NextGraph", "MenuManager.ChangePanel 2", "GameManager.BackToMain");
+        Assert.Equal(("Menu", true, 0f, 2), (Host.scene, Camera.main.GetComponent<AudioSource>().mute, AudioListener.volume,
+            QualitySettings.GetQualityLevel()));
+        Run("set MenuManager.sound.isOn true", "MenuManager.SoundButton", "set MenuController.settingsPanel.soundOn.isOn false",
+            "MenuController.EnableSoundButton", "MenuManager.ChangePanel 2", "GameManager.Resume");
+        Assert.Equal(("Game", 0f), (Host.scene, AudioListener.volume));
     }
 
     [Fact]
