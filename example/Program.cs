@@ -74,11 +74,15 @@ public static class Commands
                 foreach (var pref in Host.Prefs.OrderBy(p => p.Key))
                     Host.Print(pref.Key + " = " + Text(pref.Value));
                 return;
+            case "destroy":
+                UnityEngine.Object.Destroy(GameObject.Find(arg) ?? throw new ArgumentException("no object " + arg));
+                return;
             case "get":
-                Host.Print(arg + " = " + Text(Field(arg, out object owner).GetValue(owner)));
+                MemberInfo member = Member(arg, true, out object owner);
+                Host.Print(arg + " = " + Text(ValueOf(member, owner)));
                 return;
             case "set":
-                FieldInfo field = Field(arg, out owner);
+                var field = (FieldInfo)Member(arg, false, out owner);
                 Type type = field.FieldType;
                 field.SetValue(owner, type.IsEnum ? Enum.Parse(type, words[2]) : Convert.ChangeType(words[2], type, CultureInfo.InvariantCulture));
                 return;
@@ -87,7 +91,8 @@ public static class Commands
         Type script = TypeNamed(parts[0]);
         MethodInfo method = script.GetMethod(parts[1], BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
             ?? throw new ArgumentException("no method " + words[0]);
-        object[] args = method.GetParameters().Select(p => Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        object[] args = method.GetParameters().Select(p => p.ParameterType == typeof(Vector3) ? Point(arg)
+            : Convert.ChangeType(arg, p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
         object result = method.Invoke(method.IsStatic ? null : Find(script), args);
         if (method.ReturnType != typeof(void))
             Host.Print(words[0] + " = " + Text(result));
@@ -100,23 +105,34 @@ public static class Commands
     private static Type TypeNamed(string name) => typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && !t.IsNested)
         ?? throw new ArgumentException("no type " + name);
 
-    // Type.field.field: a script's field, private ones too, or a static class's.
-    private static FieldInfo Field(string path, out object owner)
+    // Type.field.field: a script's field, private ones too, or a static class's; with properties (for get), properties too.
+    private static MemberInfo Member(string path, bool properties, out object owner)
     {
         string[] parts = path.Split('.');
         Type type = TypeNamed(parts[0]);
         owner = type.IsAbstract && type.IsSealed || type.GetField(parts[1], Members)?.IsStatic == true ? null : Find(type);
-        FieldInfo field = null;
+        MemberInfo member = null;
         foreach (string name in parts.Skip(1))
         {
-            if (field != null)
-                owner = field.GetValue(owner);
-            field = owner?.GetType().GetField(name, Members) ?? type.GetField(name, Members) ?? throw new ArgumentException("no field " + path);
+            if (member != null)
+                owner = ValueOf(member, owner);
+            Type on = owner?.GetType() ?? type;
+            member = (MemberInfo)on.GetField(name, Members) ?? (properties ? on.GetProperty(name, Members) : null)
+                ?? throw new ArgumentException("no field " + path);
         }
-        return field;
+        return member;
     }
 
+    private static object ValueOf(MemberInfo member, object owner) => member is FieldInfo field ? field.GetValue(owner) : ((PropertyInfo)member).GetValue(owner);
+
     private static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+
+    // A point typed as x,y,z.
+    private static Vector3 Point(string text)
+    {
+        float[] xyz = text.Split(',').Select(Number).ToArray();
+        return new Vector3(xyz[0], xyz[1], xyz[2]);
+    }
 
     private static string Text(object value) => value is IEnumerable items && !(value is string)
         ? "[" + string.Join(", ", items.Cast<object>().Select(Text)) + "]"

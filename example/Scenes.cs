@@ -93,7 +93,7 @@ public static class Scenes
         menu.secondaryWeps = Many("secondaryWep", 4, controller, second);
         menu.maps = Many("map", 4, controller, second);
         foreach (GameObject choice in menu.primaryWeps.Concat(menu.secondaryWeps).Concat(menu.maps))
-            Make("Lock", choice).AddComponent<Button>();
+            Make("Lock", choice, active: false).AddComponent<Button>();
         menu.modes = Many("mode", 3, controller, second);
         menu.weather = Many("weather", 3, controller, second);
         menu.diff = Many("diff", 3, controller, second);

@@ -337,6 +337,8 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
+        public override string ToString() => $"({x:F2}, {y:F2}, {z:F2}, {w:F2})";
+
         public static Quaternion AngleAxis(float angle, Vector3 axis)
         {
             Vector3 a = axis.normalized;
