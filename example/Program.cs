@@ -57,8 +57,7 @@ public static class Commands
                 Input.acceleration = new Vector3(Number(arg), 0, -1);
                 return;
             case "enter":
-                GameObject car = GameObject.Find(words[2] == "player" ? "AssaultBuggyPlayer" : "AICar" + words[2]);
-                Host.Trigger(((GameManager)Find(typeof(GameManager))).paths[int.Parse(arg)].gameObject, car.GetComponentInChildren<Collider>());
+                Host.Trigger(((GameManager)Find(typeof(GameManager))).paths[int.Parse(arg)].gameObject, Car(words[2]).GetComponentInChildren<Collider>());
                 return;
             case "rocket":
                 var rocket = new GameObject("Rocket");
@@ -101,6 +100,9 @@ public static class Commands
     // The scene's first component of a script's type; objects kept across loads count too.
     public static Component Find(Type type) => Host.Objects.Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null)
         ?? throw new ArgumentException("no " + type.Name + " in the scene");
+
+    // A round's car: "player", or an AI car's index.
+    public static GameObject Car(string name) => GameObject.Find(name == "player" ? "AssaultBuggyPlayer" : "AICar" + name);
 
     private static Type TypeNamed(string name) => typeof(GameManager).Assembly.GetTypes().FirstOrDefault(t => t.Name == name && !t.IsNested)
         ?? throw new ArgumentException("no type " + name);

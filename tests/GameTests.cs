@@ -14,7 +14,7 @@ public abstract class RoundTest : SceneTest
         return Find<GameManager>();
     }
 
-    protected static GameObject Car(string name) => GameObject.Find(name == "player" ? "AssaultBuggyPlayer" : "AICar" + name);
+    protected static GameObject Car(string name) => Commands.Car(name);
 }
 
 public class RoundSetUpTests : RoundTest
