@@ -118,13 +118,14 @@ public class Ads : MonoBehaviour
     private void RequestBanner(int position)
     {
         this.positionBanner = position;
-        // The old banner is hidden and unhooked before being replaced, so its callbacks cannot
-        // show or hide the new one.
+        // The old banner is hidden, unhooked and destroyed before being replaced, so its callbacks
+        // cannot show or hide the new one and no old banner view is left behind.
         if (bannerView != null)
         {
             bannerView.Hide();
             bannerView.OnAdLoaded -= this.HandleAdLoaded;
             bannerView.OnAdFailedToLoad -= this.HandleAdFailedToLoad;
+            bannerView.Destroy();
         }
         if (positionBanner == 0)
         {

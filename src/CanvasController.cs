@@ -116,13 +116,13 @@ public class CanvasController : MonoBehaviour
                         steeringTiltLeft = Input.acceleration.normalized.x;
                         // Steering moves at most 0.1 per frame, so reaching full tilt from centre
                         // takes about 10 frames.
-                        steeringLeft = Mathf.MoveTowards(steeringLeft, steeringTiltLeft, 0.1f);
+                        steeringLeft = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, steeringTiltLeft, 0.1f);
                         PlayerInput.vehicleHorizontal = steeringLeft;
                     }
                     else if (Input.acceleration.normalized.x > 0.05)
                     {
                         steeringTiltRight = Input.acceleration.normalized.x;
-                        steeringRight = Mathf.MoveTowards(steeringRight, steeringTiltRight, 0.1f);
+                        steeringRight = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, steeringTiltRight, 0.1f);
                         PlayerInput.vehicleHorizontal = steeringRight;
                     }
                     else
@@ -134,12 +134,12 @@ public class CanvasController : MonoBehaviour
                 {
                     // Button steering is limited to ±0.7, so buttons never turn as sharply as full
                     // tilt.
-                    steeringLeft = Mathf.MoveTowards(steeringLeft, -0.7f, 0.1f);
+                    steeringLeft = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, -0.7f, 0.1f);
                     PlayerInput.vehicleHorizontal = steeringLeft;
                 }
                 else if (moveRight)
                 {
-                    steeringRight = Mathf.MoveTowards(steeringRight, 0.7f, 0.1f);
+                    steeringRight = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, 0.7f, 0.1f);
                     PlayerInput.vehicleHorizontal = steeringRight;
                 }
                 else

@@ -367,10 +367,16 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Pays out the coins at most once per call. XP is credited equal to ingameScore.
+    /// Pays out the coins at most once per round, as DelayedLose does: once is cleared by the first
+    /// of the two to run. XP is credited equal to ingameScore.
     /// </summary>
     void DelayedWin()
     {
+        if (!once)
+        {
+            return;
+        }
+        once = false;
         AudioListener.volume = 0.0f;
         alive = false;
         PlayerPrefs.SetInt("Ammo", ammo);
@@ -409,6 +415,11 @@ public class GameManager : MonoBehaviour
 
     public void DelayedLose()
     {
+        if (!once)
+        {
+            return;
+        }
+        once = false;
         AudioListener.volume = 0.0f;
         controlPanel.SetActive(false);
         PlayerPrefs.SetInt("Ammo", ammo);
@@ -495,7 +506,7 @@ public class GameManager : MonoBehaviour
             // Mode 1 plan: five path indices in visiting order. Slot 0 is the route
             // FindNewCheckPoint just chose, and slots 1 to 4 are filled below without repeats.
             plan = new int[5] { i, -1, -1, -1, -1 };
-            paths[0].GetComponent<MyWayPointScript>().ID = 0;
+            paths[plan[0]].GetComponent<MyWayPointScript>().ID = 0;
 
             // canGan marks which paths are still free to pick. It has 11 entries, so paths.Length
             // must be at most 11, and it needs at least 5 paths or the loop below never ends.

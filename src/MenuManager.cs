@@ -438,6 +438,7 @@ public class MenuManager : MonoBehaviour
 		foreach(GameObject obj in maps)
 			obj.SetActive(false);
 		maps[currentMap].SetActive(true);
+		playButton.interactable = true;
 
 		currentMode = UnityEngine.Random.Range(0, modes.Length);
 		foreach(GameObject obj in modes)

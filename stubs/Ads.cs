@@ -83,6 +83,11 @@ namespace GoogleMobileAds.Api
             shown = false;
             Host.Print("banner hidden");
         }
+
+        public void Destroy()
+        {
+            Host.Print("banner destroyed");
+        }
     }
 
     public class InterstitialAd

@@ -101,7 +101,7 @@ public class RoundEndTests : RoundTest
     public void AWinPaysTheScoreAfterItsDelayButNotWhileFrozen()
     {
         GameManager game = OpenRound(("Mode", 1), ("Coin", 100), ("XP", 10));
-        Run("GameManager.GetScore 700", "GameManager.Win", "frames 60");
+        Run("GameManager.GetScore 700", "GameManager.Win", "GameManager.Win", "frames 60");
         Assert.Equal((100, 10), (Pref("Coin"), Pref("XP")));
         Run("GameManager.Resume", "frames 25");
         Assert.False(game.winPanel.activeSelf);
@@ -111,7 +111,7 @@ public class RoundEndTests : RoundTest
     }
 
     [Fact]
-    public void ZeroHealthLosesTheRoundAndEachLossPaysTheScoreOnce()
+    public void ZeroHealthLosesTheRoundAndPaysTheScoreOnce()
     {
         GameManager game = OpenRound(("Mode", 1));
         Run("GameManager.Resume", "GameManager.GetScore 300", "set PlayerEntity.mHealth 0", "frames 1");
@@ -122,7 +122,7 @@ public class RoundEndTests : RoundTest
         Assert.Equal((300, 300, 0f), (Pref("Coin"), Pref("XP"), Time.timeScale));
         Assert.True(game.losePanel.activeSelf);
         Run("GameManager.DelayedLose");
-        Assert.Equal((600, 600), (Pref("Coin"), Pref("XP")));
+        Assert.Equal((300, 300), (Pref("Coin"), Pref("XP")));
     }
 
     [Theory]

@@ -41,7 +41,7 @@ public class AdsTests : SceneTest
     {
         OpenMenu();
         Run("Ads.ChangeBannerPosition 0", "Ads.ChangeBannerPosition 2", "Ads.HideBanner");
-        Assert.Equal(new[] { "banner hidden", "banner shown at Bottom", "banner hidden", "banner shown at Top", "banner hidden" }, Host.log.Skip(3));
+        Assert.Equal(new[] { "banner hidden", "banner destroyed", "banner shown at Bottom", "banner hidden", "banner destroyed", "banner shown at Top", "banner hidden" }, Host.log.Skip(3));
     }
 
     [Fact]
