@@ -66,7 +66,7 @@ public class ArrowHelper : MonoBehaviour
 
     void ArrowOne()
     {
-        Vector3 targetDir = (gameManager.paths[gameManager.i]).transform.position - topArrow.transform.position;
+        Vector3 targetDir = (gameManager.paths[gameManager.currentPath]).transform.position - topArrow.transform.position;
         targetDir.y = 0;
         Quaternion rotation = Quaternion.LookRotation(targetDir);
         topArrow.transform.rotation = Quaternion.Lerp(topArrow.transform.rotation, rotation, Time.deltaTime * 5);

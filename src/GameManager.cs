@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
 
     //Cars Properties
     private cyrivan.AVK.AggressivePathFollowerAI ai;
-    public int i;
+    public int currentPath;
     private GameObject player;
 
     public Text scoreText;
@@ -149,7 +149,7 @@ public class GameManager : MonoBehaviour
 
     void Start()
     {
-        int randNumber = PlayerPrefs.GetInt("Levels", 0);
+        int world = PlayerPrefs.GetInt("Levels", 0);
 
         // Assumes exactly four worlds. A Levels value outside 0 to 3 leaves every world hidden.
         worldsPrefabs[0].SetActive(false);
@@ -157,7 +157,7 @@ public class GameManager : MonoBehaviour
         worldsPrefabs[2].SetActive(false);
         worldsPrefabs[3].SetActive(false);
 
-        switch (randNumber)
+        switch (world)
         {
             case (0):
                 worldsPrefabs[0].SetActive(true);
@@ -278,17 +278,17 @@ public class GameManager : MonoBehaviour
         }
 
         cars = GameObject.FindGameObjectsWithTag("Cars");
-        i = UnityEngine.Random.Range(0, paths.Length);
+        currentPath = UnityEngine.Random.Range(0, paths.Length);
         // The same flag is set again inside the loop for every AI car.
-        paths[i].gameObject.GetComponent<MyWayPointScript>().canGenerate = true;
+        paths[currentPath].gameObject.GetComponent<MyWayPointScript>().canGenerate = true;
         foreach (GameObject ene in cars)
         {
             if (ene.GetComponentInChildren<cyrivan.AVK.AggressivePathFollowerAI>() != null)
             {
                 ai = ene.GetComponentInChildren<cyrivan.AVK.AggressivePathFollowerAI>();
-                ai.path = paths[i];
-                paths[i].GetComponent<MyWayPointScript>().canGenerate = true;
-                wpParticles[i].SetActive(true);
+                ai.path = paths[currentPath];
+                paths[currentPath].GetComponent<MyWayPointScript>().canGenerate = true;
+                wpParticles[currentPath].SetActive(true);
             }
         }
     }
@@ -505,27 +505,26 @@ public class GameManager : MonoBehaviour
 
             // Mode 1 plan: five path indices in visiting order. Slot 0 is the route
             // FindNewCheckPoint just chose, and slots 1 to 4 are filled below without repeats.
-            plan = new int[5] { i, -1, -1, -1, -1 };
+            plan = new int[5] { currentPath, -1, -1, -1, -1 };
             paths[plan[0]].GetComponent<MyWayPointScript>().ID = 0;
 
             // canGan marks which paths are still free to pick. It has 11 entries, so paths.Length
             // must be at most 11, and it needs at least 5 paths or the loop below never ends.
             canGan = new bool[11] { true, true, true, true, true, true, true, true, true, true, true };
 
-            canGan[i] = false;
+            canGan[currentPath] = false;
 
-            // This loop's i shadows the field i, so the field keeps the first route's index.
             for (int i = 1; i < plan.Length; i++)
             {
-                int randomp2 = UnityEngine.Random.Range(0, paths.Length);
+                int randomPath = UnityEngine.Random.Range(0, paths.Length);
                 // Rerolls until an unused path comes up, so no path appears twice in the plan.
-                while (canGan[randomp2] == false)
+                while (canGan[randomPath] == false)
                 {
-                    randomp2 = UnityEngine.Random.Range(0, paths.Length);
+                    randomPath = UnityEngine.Random.Range(0, paths.Length);
                 }
 
-                plan[i] = randomp2;
-                canGan[randomp2] = false;
+                plan[i] = randomPath;
+                canGan[randomPath] = false;
             }
             pathLong.gameObject.SetActive(false);
         }

@@ -15,8 +15,8 @@ public class RaceTests : RoundTest
 
     private static void AssertLitAndSet(GameManager game)
     {
-        Assert.Equal(game.i, Active(game.wpParticles));
-        Assert.All(GameObject.FindGameObjectsWithTag("Cars"), car => Assert.Same(game.paths[game.i], car.GetComponent<AggressivePathFollowerAI>().path));
+        Assert.Equal(game.currentPath, Active(game.wpParticles));
+        Assert.All(GameObject.FindGameObjectsWithTag("Cars"), car => Assert.Same(game.paths[game.currentPath], car.GetComponent<AggressivePathFollowerAI>().path));
     }
 
     [Fact]
@@ -24,13 +24,13 @@ public class RaceTests : RoundTest
     {
         GameManager game = Race();
         AssertLitAndSet(game);
-        int first = game.i;
+        int first = game.currentPath;
         Run("enter " + first + " 0");
         Assert.Equal(("1/5", 0, ""), (game.checkPointsReachedText.text, game.checkPointsWon, game.scoreText.text));
         AssertLitAndSet(game);
         Run("enter " + first + " player");
         Assert.Equal(1, game.checkPointsReached);
-        Run("enter " + game.i + " player");
+        Run("enter " + game.currentPath + " player");
         Assert.Equal(("2/5", 1, "500"), (game.checkPointsReachedText.text, game.checkPointsWon, game.scoreText.text));
     }
 
@@ -41,7 +41,7 @@ public class RaceTests : RoundTest
     {
         GameManager game = Race();
         foreach (string car in new[] { "player", "1", "player", "3", last })
-            Run("enter " + game.i + " " + car);
+            Run("enter " + game.currentPath + " " + car);
         Assert.Equal(won, game.alive);
         Run("frames 70");
         Assert.True(game.roundOverPanel.activeSelf && !game.winPanel.activeSelf && !game.losePanel.activeSelf);
@@ -65,7 +65,7 @@ public class KnockoutTests : RoundTest
     {
         GameManager game = Knockout();
         Assert.Equal(5, game.plan.Distinct().Count());
-        Assert.Equal(game.i, game.plan[0]);
+        Assert.Equal(game.currentPath, game.plan[0]);
         int gate = game.plan[0];
         foreach (string car in new[] { "player", "player", "0", "1", "2", "3" })
             Run($"enter {gate} {car}");
@@ -216,7 +216,7 @@ public class ArrowHelperTests : RoundTest
         Car("player").GetComponent<MyOptions>().ID = playerGates;
         Run("GameManager.Resume", "frames 120");
         Transform arrow = Camera.main.transform.FindChild("Arrow");
-        Vector3 toward = game.paths[planned < 0 ? game.i : game.plan[planned]].transform.position - arrow.position;
+        Vector3 toward = game.paths[planned < 0 ? game.currentPath : game.plan[planned]].transform.position - arrow.position;
         toward.y = 0;
         Assert.True(Vector3.Dot((arrow.rotation * Vector3.forward).normalized, toward.normalized) > 0.999f);
     }
