@@ -178,22 +178,22 @@ public class MenuManager : MonoBehaviour
 
 	public void CheckAchievement(){
 		int xp = PlayerPrefs.GetInt("XP",0);
-		if(xp >= 500000){
+		if(xp >= lvl6){
 			Social.ReportProgress("YOUR_ACHIEVEMENT_ID_7", 100.0f, (bool success) => { });
 		}
-		if(xp >= 250000){
+		if(xp >= lvl5){
 			Social.ReportProgress("YOUR_ACHIEVEMENT_ID_6", 100.0f, (bool success) => { });
 		}
-		if(xp >= 100000){
+		if(xp >= lvl4){
 			Social.ReportProgress("YOUR_ACHIEVEMENT_ID_5", 100.0f, (bool success) => { });
 		}
-		if(xp >= 50000){
+		if(xp >= lvl3){
 			Social.ReportProgress("YOUR_ACHIEVEMENT_ID_4", 100.0f, (bool success) => { });
 		}
-		if(xp >= 15000){
+		if(xp >= lvl2){
 			Social.ReportProgress("YOUR_ACHIEVEMENT_ID_3", 100.0f, (bool success) => { });
 		}
-		if(xp >= 5000){
+		if(xp >= lvl1){
 			Social.ReportProgress("YOUR_ACHIEVEMENT_ID_2", 100.0f, (bool success) => { });
 		}
 		if(xp >= 1){

@@ -80,8 +80,8 @@ public class MyWayPointScript : MonoBehaviour
             // gates in order.
             if (ID == target.GetComponentInParent<MyOptions>().ID)
             {
-                // The gate lets 4 - ID cars through: four at ID 0, one at ID 3.
-                if (carsIn < 4 - ID)
+                // The gate lets maxCars - ID cars through: four at ID 0, one at ID 3.
+                if (carsIn < maxCars - ID)
                 {
                     carsIn++;
 
@@ -98,7 +98,7 @@ public class MyWayPointScript : MonoBehaviour
                     }
                 }
 
-                if (carsIn == 4 - ID)
+                if (carsIn == maxCars - ID)
                 {
                     // Invoke finds the method by name, so renaming DelayedDestroy silently stops
                     // the removal.
