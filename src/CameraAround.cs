@@ -18,10 +18,9 @@ public class CameraAround : MonoBehaviour
        && Input.touchCount == 1 && canMoveCamera)
         {
             Touch touch = Input.GetTouch(0);
-            Touch touchZero = Input.GetTouch(0);
 
             // Handle finger movements based on touch phase.
-            switch (touchZero.phase)
+            switch (touch.phase)
             {
                 case TouchPhase.Moved:
                     if (!float.IsNaN(x))

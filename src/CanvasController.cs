@@ -86,7 +86,7 @@ public class CanvasController : MonoBehaviour
             }
             else
             {
-                healthSlider.value = (float)player.GetComponent<PlayerEntity>().mHealth;
+                healthSlider.value = player.GetComponent<PlayerEntity>().mHealth;
                 // Auto-gas holds full throttle unless reverse is held; reverse itself is then set
                 // only by MoveBackOn.
                 if (autoGas)

@@ -23,12 +23,12 @@ namespace cyrivan.AVK
         private void Awake()
         {
             //Convert GameObject transforms into Vector3s, sorted by name.
-            this.waypoints = (from t in base.transform.Cast<Transform>()
-                              orderby t.name
-                              select t.position).ToList<Vector3>();
+            waypoints = (from t in transform.Cast<Transform>()
+                         orderby t.name
+                         select t.position).ToList();
 
             //Remove the GameObjects.
-            base.transform.Cast<Transform>().Select(t => t.gameObject).ToList().ForEach(o => Destroy(o));
+            transform.Cast<Transform>().Select(t => t.gameObject).ToList().ForEach(o => Destroy(o));
         }
 
         /// <summary>
