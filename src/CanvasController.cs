@@ -21,8 +21,6 @@ public class CanvasController : MonoBehaviour
     public bool shotSecondary;
     public bool tiltControl;
     public bool autoGas;
-    private float steeringLeft;
-    private float steeringRight;
     private float steeringTiltLeft;
     private float steeringTiltRight;
     private bool infAmmo;
@@ -116,14 +114,12 @@ public class CanvasController : MonoBehaviour
                         steeringTiltLeft = Input.acceleration.normalized.x;
                         // Steering moves at most 0.1 per frame, so reaching full tilt from centre
                         // takes about 10 frames.
-                        steeringLeft = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, steeringTiltLeft, 0.1f);
-                        PlayerInput.vehicleHorizontal = steeringLeft;
+                        PlayerInput.vehicleHorizontal = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, steeringTiltLeft, 0.1f);
                     }
                     else if (Input.acceleration.normalized.x > 0.05)
                     {
                         steeringTiltRight = Input.acceleration.normalized.x;
-                        steeringRight = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, steeringTiltRight, 0.1f);
-                        PlayerInput.vehicleHorizontal = steeringRight;
+                        PlayerInput.vehicleHorizontal = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, steeringTiltRight, 0.1f);
                     }
                     else
                     {
@@ -134,13 +130,11 @@ public class CanvasController : MonoBehaviour
                 {
                     // Button steering is limited to ±0.7, so buttons never turn as sharply as full
                     // tilt.
-                    steeringLeft = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, -0.7f, 0.1f);
-                    PlayerInput.vehicleHorizontal = steeringLeft;
+                    PlayerInput.vehicleHorizontal = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, -0.7f, 0.1f);
                 }
                 else if (moveRight)
                 {
-                    steeringRight = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, 0.7f, 0.1f);
-                    PlayerInput.vehicleHorizontal = steeringRight;
+                    PlayerInput.vehicleHorizontal = Mathf.MoveTowards(PlayerInput.vehicleHorizontal, 0.7f, 0.1f);
                 }
                 else
                 {
